@@ -1,0 +1,4 @@
+namespace FendaVia.Em2s.Hierarchies;
+public interface IHierarchyView {
+    HierarchyNodeView Filter(HierarchyNodeView root);
+}

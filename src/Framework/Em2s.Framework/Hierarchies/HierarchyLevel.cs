@@ -1,0 +1,6 @@
+namespace FendaVia.Em2s.Hierarchies {
+    public enum HierarchyLevel {
+        DirectChildren,
+        AllDescendant
+    }
+}
