@@ -6,6 +6,14 @@ public class EntityHierarchyNode : HierarchyNode
 {
     private string? typeName = null;
 
+    public EntityHierarchyNode(EntityBase entity, LocalizableString name, Guid? id = default, bool isNotRelevantAsContext = false)
+        : base(name, id, isNotRelevantAsContext)
+    {
+        ValidationHelper.IsNotNull(entity);
+
+        Entity = entity;
+    }
+
     public EntityBase Entity { get; }
 
     public string? TypeName

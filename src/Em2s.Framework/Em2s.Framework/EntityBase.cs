@@ -1,0 +1,5 @@
+namespace FendaVia.Em2s;
+
+public abstract class EntityBase : IEntityBase {
+    public Guid Id { get; set; }
+}

@@ -1,0 +1,16 @@
+namespace FendaVia.Em2s.Execution;
+
+public class EntityStore : IEntityStore {
+    private IReadOnlyList<EntityBase> entities = Array.Empty<EntityBase>();
+
+    public bool IsLoaded { get; private set; }
+
+    public IEnumerable<EntityBase> Entities => entities;
+
+    public void Load(IEnumerable<EntityBase> entities) {
+        ValidationHelper.AllItemsAreNotNull(entities);
+
+        this.entities = entities.ToList();
+        IsLoaded = true;
+    }
+}

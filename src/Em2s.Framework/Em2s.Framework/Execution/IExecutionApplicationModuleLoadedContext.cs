@@ -1,0 +1,5 @@
+namespace FendaVia.Em2s.Execution;
+
+public interface IExecutionApplicationModuleLoadedContext {
+    T GetService<T>();
+}

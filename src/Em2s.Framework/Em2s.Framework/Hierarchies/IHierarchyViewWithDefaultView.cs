@@ -1,0 +1,4 @@
+namespace FendaVia.Em2s.Hierarchies;
+
+public interface IHierarchyViewWithDefaultView {
+}

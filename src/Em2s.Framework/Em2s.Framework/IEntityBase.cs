@@ -1,0 +1,5 @@
+namespace FendaVia.Em2s;
+
+public interface IEntityBase {
+    Guid Id { get; }
+}
