@@ -8,9 +8,12 @@ public class EntityStore : IEntityStore {
     public IEnumerable<EntityBase> Entities => entities;
 
     public void Load(IEnumerable<EntityBase> entities) {
-        ValidationHelper.AllItemsAreNotNull(entities);
+        ValidationHelper.IsNotNull(entities);
 
-        this.entities = entities.ToList();
+        var loaded = entities.ToList();
+        ValidationHelper.AllItemsAreNotNull(loaded, nameof(entities));
+
+        this.entities = loaded;
         IsLoaded = true;
     }
 }
