@@ -303,7 +303,9 @@ public sealed class HierarchyNodeView : IHierarchyNodeView
         }
         else
         {
-            children = nodeView.Children.Select(CreateRecursivelyFromNode);
+            children = nodeView is HierarchyNodeView view
+                ? view.Children.Select(CreateRecursivelyFromNode)
+                : nodeView.Children.Select(CreateRecursivelyFromNode);
         }
 
         return new HierarchyNodeView(nodeView.Node, children);

@@ -53,6 +53,15 @@ public class HierarchyNodeViewTests
     }
 
     [Fact]
+    public void CopyOfAFilteredViewKeepsTheFilterBelowTheFirstLevel()
+    {
+        var north = root.FindEntity(plant.North.Id)!;
+        var filtered = HierarchyNodeView.CreateFrom(root, [HierarchyNodeView.CreateFrom(north, [])]);
+
+        Assert.Equal(["Em2s", "North"], HierarchyNodeView.CreateFrom(filtered).FlattenHierarchyNodeViews().Select(node => node.Name.Value));
+    }
+
+    [Fact]
     public void AncestorsLeaveTheVirtualRootOutUnlessItStandsAlone()
     {
         Assert.Equal(["North", "Areas", "Assembly", "Press"], press.GetAncestors().Nodes.Select(node => node.Name.Value));
