@@ -57,7 +57,7 @@ namespace FendaVia.Em2s.Hierarchies {
             hierarchyService.Register(name, builder);
         }
 
-        [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Hierarchy() options.")]
+        [Obsolete(UseHierarchyFeatureOptionsInsteadObsoleteMessage)]
         public static RuntimeInitializationContext RegisterEntityHierarchyNodeExtender<TEntity, TEntityHierarchyNodeExtender>(
             this RuntimeInitializationContext context, string hierarchyName)
                 where TEntity : IEntityBase
@@ -81,7 +81,7 @@ namespace FendaVia.Em2s.Hierarchies {
             return context;
         }
 
-        [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Hierarchy() options.")]
+        [Obsolete(UseHierarchyFeatureOptionsInsteadObsoleteMessage)]
         public static RuntimeInitializationContext RegisterNamedHierarchyBuilder<T>(this RuntimeInitializationContext context) where T : INamedHierarchyBuilder {
             context.Services.AddTransient(typeof(INamedHierarchyBuilder), typeof(T));
 
