@@ -19,7 +19,6 @@ internal class EntityHierarchyNodeExtenderProvider
     {
         return registrations.Where(r => string.Equals(r.HierarchyName, hierarchyName, StringComparison.OrdinalIgnoreCase) && r.IsExtending(entityType))
                             .Select(r => r.ExtenderType)
-                            .ToArray()
                             .Select(t => serviceProvider.GetService(t) as IEntityHierarchyNodeExtender)
                             .ToArray();
     }
